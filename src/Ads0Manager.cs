@@ -88,7 +88,8 @@ public class Ads0Manager : MonoBehaviour
     }
 
     public void RequestRewardedVideoAds()
-    {        
+    {
+        _adsAdMob.RequestRewardBasedVideo();
     }
 
     public void ShowRewardedVideo(System.Action<bool> isCompleted = null)

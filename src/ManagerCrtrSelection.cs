@@ -167,7 +167,7 @@ public static event Action CrtrChangedHappend;
 				DataPreferance.setSelectedCrtrId(selectedBtnID);
 
 				//All set, Trigger the event
-				CrtrChangedHappend();
+				CrtrChangedHappend?.Invoke();
 
 				//Hide panel
 				hideShowCharacterSelectionPanel(false);
@@ -493,7 +493,7 @@ IEnumerator ScrollRepositionTo(int totalElement, int toElement){
 	public void showSocialLikeDialog(string which_platform, Action<string> callback = null){
 
 		//Pop up to play social menu
-		StartCoroutine (ManagerUI.instance.playAnimByAsim (0, panelSocialLike, true));
+		StartCoroutine (ManagerUI.instance.playAnimByElmevo (0, panelSocialLike, true));
 
 		//For facebook like request
 		if (which_platform == "facebook") {
@@ -524,7 +524,7 @@ IEnumerator ScrollRepositionTo(int totalElement, int toElement){
 			ManagerSound.instance.playSound(ManagerSound.button_click); 
 
 			//Hide social panel
-			StartCoroutine (ManagerUI.instance.playAnimByAsim (0, panelSocialLike, false));
+			StartCoroutine (ManagerUI.instance.playAnimByElmevo (0, panelSocialLike, false));
 
 			//Call the call back so other can invoke
 			if(callback != null){
@@ -544,7 +544,7 @@ IEnumerator ScrollRepositionTo(int totalElement, int toElement){
 			ManagerSound.instance.playSound(ManagerSound.button_click); 
 			
 			//Hide social panel
-			StartCoroutine (ManagerUI.instance.playAnimByAsim (0, panelSocialLike, false));
+			StartCoroutine (ManagerUI.instance.playAnimByElmevo (0, panelSocialLike, false));
 
 		});
 		

@@ -68,6 +68,15 @@ public class ManagerPlayer : MonoBehaviour {
 	}
 
 
+	void OnEnable() {
+		ManagerUserInput.swipeHappenByUser += OnSwipeComplete;
+	}
+
+	void OnDisable() {
+		ManagerUserInput.swipeHappenByUser -= OnSwipeComplete;
+	}
+
+
 	void Start () {
 		//Set player attributes
 		rotationSpeedOfKnife = 20;
@@ -271,6 +280,10 @@ IEnumerator applyTorqueAfter(float torqueValue){
 
 				//Store best score of main gam as we care about
 				DataPreferance.setBestScore (3, (DataPreferance.getBestScore (3) + 1));//New best score of game 3
+
+				//Recycle the stamps left behind
+				if (currentGameModeID == 3)
+					SpawnObject.instance.checkPositionAndRecycle ();
 			}
 
 

@@ -61,19 +61,18 @@ public class ManagerPlayerJet : MonoBehaviour {
 	
 	
 	/// <summary>
-	/// Any trigger contact ends the run, coins included; the coin is still counted after Destroy
-	/// because destruction happens at end of frame.
+	/// A coin is collected and the run goes on; any other trigger contact ends the run.
 	/// </summary>
 	void OnTriggerEnter (Collider coll) {
 		Debug.Log("Elmevo55----: " + coll.gameObject.tag);
-		forwardSpeed = 0;
-		ManagerUI.instance.onPlayerDie();
-		Destroy(gameObject);
-		
 		if(coll.gameObject.CompareTag("tag_coin")) {
 			coll.gameObject.SetActive(false);
 			ManagerUIScore.instance.addToTotalCoinWithAnim(1, 0, false);
+			return;
 		}
+		forwardSpeed = 0;
+		ManagerUI.instance.onPlayerDie();
+		Destroy(gameObject);
 		
 	}
 }

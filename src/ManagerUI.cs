@@ -335,8 +335,7 @@ public class ManagerUI : MonoBehaviour {
     public static event Action afterPlayerRestart;
 
     /// <summary>
-    /// afterGameStart is invoked without a null check, so at least one listener must be subscribed
-    /// before Play is pressed or this throws.
+    /// afterGameStart is invoked only when a level has subscribed to it.
     /// </summary>
     public void onGameStart() {
         Time.timeScale = 1;
@@ -344,7 +343,7 @@ public class ManagerUI : MonoBehaviour {
         hideOrShowHomeUIControlls(false);
 
         ManagerSound.instance.SnapshotGameStart(.3f);
-        afterGameStart();
+        afterGameStart?.Invoke();
 
         DataPreferance.currentGameState = DataPreferance.GameState.Running;
         Debug.Log("state----33--: " + DataPreferance.currentGameState);
@@ -356,16 +355,16 @@ public class ManagerUI : MonoBehaviour {
 
         SaveAndRefreshScore();
         Ads0Manager.instance.ShowBanner();
-        // Same as above: afterPlayerRestart needs a subscriber.
-        afterPlayerRestart();
+        afterPlayerRestart?.Invoke();
 
         DataPreferance.currentGameState = DataPreferance.GameState.Running;
         StartCoroutine(playAnimByElmevo(1, btnOpenMenu.gameObject, true));
     }
 
     /// <summary>
-    /// Loads a fresh copy of "GamePlay1" additively before unloading the old one, so a scene is
-    /// always loaded. The old scene is looked up first because after the load both share that name.
+    /// Loads a fresh copy of the current mode's "GamePlay" scene additively before unloading the old
+    /// one, so a scene is always loaded. The old scene is looked up first because after the load both
+    /// share that name.
     /// </summary>
     IEnumerator ReloadGameScene(float delay) {
         yield return new WaitForSeconds(delay);
@@ -376,8 +375,8 @@ public class ManagerUI : MonoBehaviour {
         // currentScore to 0.
         DataPreferance.setToLastScoreDNA(ManagerUIScore.currentScore);
 
-        Scene oldScene = SceneManager.GetSceneByName("GamePlay1");
-        SceneManager.LoadScene("GamePlay1", LoadSceneMode.Additive);
+        Scene oldScene = SceneManager.GetSceneByName("GamePlay" + DataPreferance.getGameModeID());
+        SceneManager.LoadScene("GamePlay" + DataPreferance.getGameModeID(), LoadSceneMode.Additive);
         SceneManager.UnloadSceneAsync(oldScene);
         ShowOrHideGameOverDialog(false);
 

@@ -286,9 +286,11 @@ public class ManagerUIGift : MonoBehaviour {
             ManagerUIScore.instance.addToTotalCoinWithAnim(allGifts[getHowManyDailyGiftCollected()].giftValue,0f,true);
         
         // The next daily gift opens at the next local midnight, however late in the day this one
-        // was claimed. The hourly payout also runs this and moves the calendar on.
-        setTime_nextDailyGift();
-        setHowManyDailyGiftCollected();
+        // was claimed. Only the daily gift moves the calendar on.
+        if (!isHourly) {
+            setTime_nextDailyGift();
+            setHowManyDailyGiftCollected();
+        }
         // Waits out the 0.8 second flight so coins reach the counter before they are returned to
         // the pool.
         yield return new WaitForSeconds(animTime);

@@ -26,11 +26,11 @@ public class ManagerUserInput : MonoBehaviour {
 		if (Input.GetMouseButtonDown(0)) {
 			firstClickPos = Input.mousePosition;
 			// A tap fires on press. Every release also reports a swipe from the press point.
-			tapHappenByUser (firstClickPos);
+			tapHappenByUser?.Invoke (firstClickPos);
 		}
 		if (Input.GetMouseButtonUp(0)) {
 			Vector2 lastClickPos = Input.mousePosition;
-			swipeHappenByUser (firstClickPos, lastClickPos);
+			swipeHappenByUser?.Invoke (firstClickPos, lastClickPos);
 		}
 	}
 

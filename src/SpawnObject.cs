@@ -77,7 +77,8 @@ public class SpawnObject : MonoBehaviour {
         if (DataPreferance.getGameModeID () == 1) {
 
         } else if (DataPreferance.getGameModeID () == 3) {
-
+            generateStamps ();
+            StartCoroutine (generateGround ());
         }
 
     }

@@ -103,8 +103,7 @@ public class SpawnObjectL2 : MonoBehaviour {
         }
         obs.GetComponent<FineTween> ().doRotation (new Vector3 (0, 0, sign), 0.2f, 1f, Util_Easing.Ease.Linear, false, false, Util_Easing.Ease.Linear);
 
-        // The integer Range(0, 2) gives only 0 or 1, so yellow is never chosen.
-        int randomPick = Random.Range (0, 2);
+        int randomPick = Random.Range (0, 3);
         Renderer meshRenderer = obs.transform.Find("mesh").gameObject.GetComponent<Renderer> ();
         if (randomPick == 0) {
             meshRenderer.material = custom_green;
