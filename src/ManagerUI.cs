@@ -131,7 +131,6 @@ public class ManagerUI : MonoBehaviour {
 
         btnHome_Settings.onClick.AddListener(() => {
             ManagerSound.instance.playSound(ManagerSound.button_click);
-            componantSettings.enablePanelScrolling = true;
             componantSettings.hideOrShowSettingsPanel(true);
         });
 
