@@ -144,7 +144,7 @@ public static class Scenes
         // home
         mui.bgShade = Ui("bgShade", c, typeof(Image), typeof(CanvasGroup));
         mui.gameNamePanel = Panel("gameNamePanel", c);
-        Txt("Text", mui.gameNamePanel.transform, "JETBOX");
+        Txt("Text", mui.gameNamePanel.transform, "TITLE");
         mui.btnPlay = Btn("btnPlay", c, "PLAY");
         mui.btnHome_Settings = Btn("btnHome_Settings", c, "SETTINGS");
         mui.btnHome_CharacterSelection = Btn("btnHome_CharacterSelection", c, "KNIVES");
