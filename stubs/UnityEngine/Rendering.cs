@@ -212,7 +212,6 @@ namespace UnityEngine
     {
         [NonSerialized] Dictionary<string, int> ints;
         public void SetInteger(string name, int value) => (ints ??= new Dictionary<string, int>())[name] = value;
-        public int GetInteger(string name) => ints?.GetValueOrDefault(name) ?? 0;
         // The stand-in has no clips, so every state is zero seconds long.
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => default;
     }

@@ -117,7 +117,7 @@ namespace UnityEngine
             return (T)(Object)new TextAsset(File.ReadAllText(file)) { name = path };
         }
 
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { progress = 1, isDone = true };
+        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation { progress = 1 };
     }
 
     public enum RuntimePlatform { Android, IPhonePlayer, TizenPlayer }
@@ -147,7 +147,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => StandIn.Write(message?.ToString() ?? "Null");
-        public static void LogError(object message) => StandIn.Error(message?.ToString() ?? "Null");
         // Rays are drawn only in the editor's scene view; a player draws nothing.
         public static void DrawRay(Vector3 start, Vector3 dir, Color color) { }
     }
