@@ -98,9 +98,16 @@ public class ServiceTests
         Vector3 camAt = cam.position, anyAt = any.position;
         PerlinShakeCam.instance.PlayShake(1, 20, 0.5f);
         any.GetComponent<PerlinShakeAny>().PlayShake(1, 20, 0.5f);
-        StandIn.Frame();
-        Assert.True((cam.position - camAt).magnitude > 0.01f && (any.position - anyAt).magnitude > 0.01f);
-        StandIn.Run(1.1f);
+        // Noise can sit near its middle for a frame, so the move is looked for over the shake's first half.
+        float camMoved = 0, anyMoved = 0;
+        for (int i = 0; i < 30; i++)
+        {
+            StandIn.Frame();
+            camMoved = Mathf.Max(camMoved, (cam.position - camAt).magnitude);
+            anyMoved = Mathf.Max(anyMoved, (any.position - anyAt).magnitude);
+        }
+        Assert.True(camMoved > 0.01f && anyMoved > 0.01f);
+        StandIn.Run(0.7f);
         Assert.Equal(camAt, cam.position);
         Assert.Equal(anyAt, any.position);
     }
