@@ -120,6 +120,11 @@ public static class Program
             case "install":
                 StandIn.InstalledPackages.Add(rest);
                 return "installed " + rest;
+            case "pause":
+            case "resume":
+                StandIn.Pause(a[0] == "pause");
+                StandIn.Frame();
+                return a[0] == "pause" ? "the app is in the background" : "the app is back in front";
             case "show":
                 Show();
                 return null;

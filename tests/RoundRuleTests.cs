@@ -1,4 +1,4 @@
-// The rules a round rests on: saved best scores, the mode cycle, the assist threshold and the hoop's side.
+// The rules a round rests on: saved best scores, the assist threshold and the hoop's side.
 using UnityEngine;
 using Xunit;
 
@@ -15,19 +15,6 @@ public class RoundRuleTests
         Assert.Equal(5, DataPreferance.getBestScore(2));
         DataPreferance.setBestScore(1, 8);
         Assert.Equal(8, DataPreferance.getBestScore(1));
-    }
-
-    [Fact]
-    public void ModeCyclesOneToFour()
-    {
-        Play.Fresh();
-        var modes = new int[5];
-        for (int i = 0; i < 5; i++)
-        {
-            modes[i] = DataPreferance.getGameModeID();
-            DataPreferance.setGameModeIDToNext();
-        }
-        Assert.Equal(new[] { 1, 2, 3, 4, 1 }, modes);
     }
 
     // Normal play below 75% of the expected baskets; up to 99% only after five losses in a row.

@@ -44,7 +44,6 @@ namespace UnityEngine
         public string tag => owner.tag;
         public bool CompareTag(string tag) => owner.CompareTag(tag);
         public T GetComponent<T>() => owner.GetComponent<T>();
-        public T[] GetComponents<T>() => owner.GetComponents<T>();
     }
 
     public class Behaviour : Component
@@ -170,7 +169,6 @@ namespace UnityEngine
         public int childCount => children.Count;
 
         public Vector3 localPosition { get => localPos; set => localPos = value; }
-        public Quaternion localRotation { get => localRot; set => localRot = value; }
         public Vector3 localScale { get => localScl; set => localScl = value; }
 
         public Vector3 position

@@ -59,7 +59,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider { get; internal set; }
-        public float distance { get; internal set; }
     }
 
     public static class Physics
@@ -77,7 +76,7 @@ namespace UnityEngine
                 if (Slab(origin.x, d.x, center.x, Math.Abs(half.x), ref near, ref far)
                     && Slab(origin.y, d.y, center.y, Math.Abs(half.y), ref near, ref far)
                     && Slab(origin.z, d.z, center.z, Math.Abs(half.z), ref near, ref far))
-                    hits.Add(new RaycastHit { collider = c, distance = near });
+                    hits.Add(new RaycastHit { collider = c });
             }
             return hits.ToArray();
         }

@@ -203,9 +203,7 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        [NonSerialized] bool playing;
-        public bool isPlaying => playing;
-        public void Play() => playing = true;
+        public void Play() { }
     }
 
     public class Animator : Behaviour
@@ -256,5 +254,5 @@ namespace UnityEngine
 // would not make that using compile, so it holds this one small type.
 namespace UnityEngine.Rendering
 {
-    public enum ShadowCastingMode { Off, On }
+    public enum ShadowCastingMode { }
 }
