@@ -78,6 +78,8 @@ public class AdsAdMob : MonoBehaviour
             return;
         
         string adUnitId = "YOUR_INTERSTITIAL_AD_UNIT_ID";
+        if (interstitialAd != null)
+            interstitialAd.Destroy();
         interstitialAd = new InterstitialAd(adUnitId);
         interstitialAd.LoadAd(new AdRequest.Builder().Build());
     }

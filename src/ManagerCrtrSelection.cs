@@ -325,7 +325,7 @@ void GenerateButton ()
 			knifeRotationSpeed.text = allCharacters[capturedNumber].rotationSpeed.ToString();
 
 			//Assign avater image
-			if(avaterImage != null)
+			if(avaterImage != null && capturedNumber < crtrImages.Length)
 				avaterImage.sprite = crtrImages[capturedNumber];
 				
 			// Clearing every mark first keeps exactly one selection mark visible.

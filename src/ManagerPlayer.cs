@@ -278,8 +278,8 @@ IEnumerator applyTorqueAfter(float torqueValue){
 				//Camera shake effects
 				ManagerUI.instance.parentShakey.GetComponent<PerlinShakeAny>().PlayShake (0.2f,5,0.1f);
 
-				//Store best score of main gam as we care about
-				DataPreferance.setBestScore (3, (DataPreferance.getBestScore (3) + 1));//New best score of game 3
+				//Store best score of the game being played
+				DataPreferance.setBestScore (currentGameModeID, ManagerUIScore.currentScore);//New best score of this game
 
 				//Recycle the stamps left behind
 				if (currentGameModeID == 3)
@@ -336,9 +336,11 @@ IEnumerator applyTorqueAfter(float torqueValue){
 		if (currentGameModeID == 4) {
 			playerBody2D.gravityScale = 0;
 
-			// Mode 4 returns the knife to a fixed start point and angle.
+			// Mode 4 returns the knife to a fixed start point and angle, at rest.
 			transform.position = new Vector3 (-2.1f,0,0);
 			transform.eulerAngles = new Vector3 (0,0,-90);
+			playerBody2D.velocity = Vector3.zero;
+			playerBody2D.angularVelocity = 0;
 		} else if (currentGameModeID == 2) {
 			transform.eulerAngles = new Vector3 (0,0,0);			
 		}

@@ -412,7 +412,7 @@ public class ManagerUI : MonoBehaviour {
         // Everything after death waits for the screenshot callback, so gOverScreenshot is set
         // before showSharePicWithAnim or the share button crops it.
         componantNativeShare.takeScreenshotAny(Camera.main, -1, true, false, (theTexture) => {
-            gOverScreenshot = theTexture;
+            gOverScreenshot = NativeShare.screenshotTex2D = theTexture;
 
             StartCoroutine(ShowTimeOutMsg());
 
@@ -525,6 +525,7 @@ public class ManagerUI : MonoBehaviour {
         }
         else {
             GameOverText.text = "FAILED";
+            hasGameWinGift = false;
             ManagerUIScore.continousFailed++;
             ManagerSound.instance.playSound(ManagerSound.game_lose);
         }
@@ -661,6 +662,7 @@ public class ManagerUI : MonoBehaviour {
             else if (DataConstants.isIOS()) {
                 componantNativeShare.ShareTextAndImageDirect("Can you beat my score? #jetbox", DataConstants.app_ios_url, combineTex, 10, 30);
             }
+            Destroy(combineTex);
         });
     }
 

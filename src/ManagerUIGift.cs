@@ -365,7 +365,7 @@ public class ManagerUIGift : MonoBehaviour {
         }
         // The saved default "0" decodes to a date long past, so a player who has never claimed is
         // due as soon as the first-time check has passed.
-        return (allGifts.Length > getHowManyDailyGiftCollected() && remainingTimeCalculator(getTime_nextDailyGift()).TotalSeconds < 0);
+        return (allGifts.Length > PlayerPrefs.GetInt("daily_gift_collected", 0) && remainingTimeCalculator(getTime_nextDailyGift()).TotalSeconds < 0);
     }
     public bool isEligibleForHourlyGift(){
         return (remainingTimeCalculator(getTime_nextHourlyGift()).TotalSeconds < 0);

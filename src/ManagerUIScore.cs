@@ -148,7 +148,7 @@ public class ManagerUIScore : MonoBehaviour {
         while (addToTotalCoin > 0)
         {
             addToTotalCoin--;
-            totalCoinNow++;
+            totalCoinNow = System.Math.Min(totalCoinNow + 1, DataPreferance.getAvailableTotalCoin());
             textTotalCoin.text = totalCoinNow.ToString();
             yield return new WaitForSeconds(waitTime);
             if(playSound)

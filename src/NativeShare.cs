@@ -27,7 +27,7 @@ public class NativeShare : MonoBehaviour {
   /// </summary>
   string screenshotImageName = "screenshot.png";
   /// <summary>
-  /// Static, so the last captured texture outlives this component until destroyScreenshotData
+  /// Static, so the game-over screenshot outlives this component until destroyScreenshotData
   /// releases it.
   /// </summary>
   public static Texture2D screenshotTex2D = null;
@@ -63,6 +63,7 @@ public class NativeShare : MonoBehaviour {
     // bottom before sharing.
     StartCoroutine(CaptureScreenOrCamView(CameraSShot, 0, true, false, (Texture2D imgTexture) => {
       ShareTextAndImageDirect(shareTitle, shareMessage, imgTexture, 10, 10);
+      Destroy(imgTexture);
     }));
   }
   //==
@@ -72,6 +73,7 @@ public class NativeShare : MonoBehaviour {
     // over bgTexture.
     StartCoroutine(CaptureScreenOrCamView(CameraSShot, 1, true, true, (Texture2D overlayTexture) => {
       onCombineComplete(CombineTextures(bgTexture, overlayTexture));
+      Destroy(overlayTexture);
     }));
   }
   //==
@@ -122,6 +124,7 @@ public class NativeShare : MonoBehaviour {
 
     RenderTexture.active = oldRendTex;
     cam.targetTexture = null;
+    Destroy(rendTexture);
     // disable the panels if camToShot was disabled
     if (targetPanel == 0) {
       panelSHomeShot.SetActive(false);
@@ -151,6 +154,7 @@ public class NativeShare : MonoBehaviour {
         // Premultiplies the overlay by its alpha, then adds the background scaled by 1 - alpha:
         // standard "over" blending.
         Color c = Overlay.GetPixel(j, i) * Overlay.GetPixel(j, i).a;
+        c.a = Overlay.GetPixel(j, i).a;
         Color d = combiedTexture.GetPixel(j + (int)diff.x, i + (int)diff.y) * (1 - c.a);
         combiedTexture.SetPixel(j + (int)diff.x, i + (int)diff.y, d + c);
       }

@@ -105,6 +105,14 @@ public class LevelTests
         Assert.Equal("1", Score);
         StandIn.Run(0.2f);
         Assert.Equal("0", Score);
+
+        // The next stick scores 1 again, and the best stays 1.
+        StandIn.Run(1);
+        Play.Swipe(300, 300, 2300, 400);
+        StandIn.Run(1);
+        StandIn.Collide(point, Stamp("tag_mora"), knife.transform.position);
+        Assert.Equal("1", Score);
+        Assert.Equal(1, DataPreferance.getBestScore(3));
         Assert.Empty(StandIn.Errors);
     }
 
@@ -129,8 +137,7 @@ public class LevelTests
         Assert.True(Vector3.Distance(knife.transform.position, new Vector3(-2.1f, 0, 0)) > 1, "knife at " + knife.transform.position);
         Assert.True(Turn(knife) > 10, "knife turned " + knife.transform.eulerAngles.z);
 
-        // A body hit resets after 0.7 s. Checked in the frame it lands: the knife keeps its speed and spin after
-        // the reset (ManagerPlayer.ResetPlayerCorotine clears neither), so it drifts off again.
+        // A body hit resets after 0.7 s: the knife lands at its start, at rest, and stays there.
         StandIn.Collide(Play.Find("KnifeBody"), bench, bench.transform.position);
         StandIn.Run(0.6f);
         bool back = false;
@@ -139,6 +146,8 @@ public class LevelTests
             StandIn.Frame();
             back = Vector3.Distance(knife.transform.position, new Vector3(-2.1f, 0, 0)) < 1e-4f && Turn(knife) < 1e-3f;
         }
+        StandIn.Run(0.5f);
+        back = Vector3.Distance(knife.transform.position, new Vector3(-2.1f, 0, 0)) < 1e-4f && Turn(knife) < 1e-3f;
         Assert.True(back, "knife at " + knife.transform.position + ", turned " + knife.transform.eulerAngles.z);
     }
 

@@ -49,6 +49,13 @@ public class MenuTests
             Assert.True(DataPreferance.getIsCrtrUnlocked(knife));
         }
 
+        // A knife past the last sprite still gets its mark and label.
+        var shop = ManagerCrtrSelection.instance;
+        shop.crtrImages = shop.crtrImages.Take(9).ToArray();
+        Play.Click("BtnCharacter_9");
+        Assert.True(Part("BtnCharacter_9", "img_selection").activeSelf);
+        Assert.Equal("BUY", Play.Get<Text>("text_MultiTask").text);
+
         Play.Click("BtnCharacter_3");
         Play.Click("btnPlayMultiTask");
         StandIn.Run(0.5f);
@@ -214,6 +221,18 @@ public class MenuTests
         Play.Click("btnGOverShare");
         StandIn.Run(1);
         Shared(2, png);
+        Texture2D shot = NativeShare.screenshotTex2D;
+        Assert.True(shot != null);
+        Play.Click("btnGOverReplay");
+        StandIn.Run(0.1f);
+        Assert.True(shot == null);
+
+        // The score overlay goes over the screenshot by its alpha: half black over white is mid grey.
+        var white = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+        white.SetPixels(new[] { Color.white });
+        var halfBlack = new Texture2D(1, 1, TextureFormat.ARGB32, false);
+        halfBlack.SetPixels(new[] { new Color(0, 0, 0, 0.5f) });
+        Assert.Equal(new Color(0.5f, 0.5f, 0.5f, 1), ManagerUI.instance.GetComponent<NativeShare>().CombineTextures(white, halfBlack).GetPixel(0, 0));
 
         ManagerUI.instance.GetComponent<NativeShare>().panelInviteFriends.SetActive(true);
         Play.Click("BtnEmail");

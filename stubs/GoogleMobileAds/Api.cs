@@ -36,6 +36,7 @@ namespace GoogleMobileAds.Api
             loaded = false;
             StandIn.Write("ads: interstitial shown " + unit);
         }
+        public void Destroy() => loaded = false;
     }
 
     public class RewardBasedVideoAd
