@@ -140,15 +140,16 @@ public class LevelTests
         // A body hit resets after 0.7 s: the knife lands at its start, at rest, and stays there.
         StandIn.Collide(Play.Find("KnifeBody"), bench, bench.transform.position);
         StandIn.Run(0.6f);
+        bool AtStart() => Vector3.Distance(knife.transform.position, new Vector3(-2.1f, 0, 0)) < 1e-4f && Turn(knife) < 1e-3f;
         bool back = false;
         for (int i = 0; i < 12 && !back; i++)
         {
             StandIn.Frame();
-            back = Vector3.Distance(knife.transform.position, new Vector3(-2.1f, 0, 0)) < 1e-4f && Turn(knife) < 1e-3f;
+            back = AtStart();
         }
-        StandIn.Run(0.5f);
-        back = Vector3.Distance(knife.transform.position, new Vector3(-2.1f, 0, 0)) < 1e-4f && Turn(knife) < 1e-3f;
         Assert.True(back, "knife at " + knife.transform.position + ", turned " + knife.transform.eulerAngles.z);
+        StandIn.Run(0.5f);
+        Assert.True(AtStart(), "knife at " + knife.transform.position + ", turned " + knife.transform.eulerAngles.z);
     }
 
     [Fact]
