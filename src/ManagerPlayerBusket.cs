@@ -51,8 +51,7 @@ public class ManagerPlayerBusket : MonoBehaviour {
 		float tempEnergy = 0;
 		while (tempEnergy < 1) {
 			tempEnergy += Time.deltaTime * howFast;
-			float suggestedScore = Util_Easing.EaseInOutSine(0, 1, tempEnergy);
-			ManagerUI.instance.updateEnergyBar(suggestedScore);
+			ManagerUI.instance.updateEnergyBar(Util_Easing.EaseInOutSine(0, 1, tempEnergy));
 			yield return null;
 		}
 	}
@@ -104,7 +103,7 @@ public class ManagerPlayerBusket : MonoBehaviour {
 			ManagerUI.instance.onPlayerRestart();
 		}
 		StartCoroutine(RoutineRain());
-		StartCoroutine(test());
+		StartCoroutine(wrapAroundScreenEdges());
 	}
 	
 	private IEnumerator RoutineRain() {
@@ -125,7 +124,7 @@ public class ManagerPlayerBusket : MonoBehaviour {
     /// edge, so the ball does not bounce straight back across. Hoop cloth is disabled around the
     /// teleport so it does not react to the jump.
     /// </summary>
-    private IEnumerator test() {
+    private IEnumerator wrapAroundScreenEdges() {
         while (true) {
 			yield return null;
             if (playerPosition.x < -ManagerGameCam.stageDimension.x - 0.3f) {
@@ -249,7 +248,6 @@ public class ManagerPlayerBusket : MonoBehaviour {
 			playTrailEffects(true);
 			
 		    int bgThemeNum = Random.Range(0, DataConstants.bgTopColors.Length);
-			bgThemeNum = Random.Range(0, 5);
             componontGameCam.changeColorsOfBackground(DataConstants.convertToColor(DataConstants.bgTopColors[bgThemeNum]), 
                 DataConstants.convertToColor(DataConstants.bgBottomColors[bgThemeNum]), 0.5f);
             
@@ -339,13 +337,6 @@ public class ManagerPlayerBusket : MonoBehaviour {
 	
 
 	private IEnumerator collectGameCoinAnimation(Collider2D coll) {
-		Vector3 totalCoinImgPos = Camera.main.ScreenToWorldPoint(new Vector3 (ManagerUIScore.totalCoinImgPositionByScreen.x, ManagerUIScore.totalCoinImgPositionByScreen.y , Camera.main.nearClipPlane));	
-		Vector3 totalCoinImgPos2 =  ManagerUIScore.totalCoinImgPositionByScreen + Camera.main.transform.position;
-		Vector3 totalCoinImgPos3 = new Vector3(totalCoinImgPos2.x, totalCoinImgPos2.y, 0);
-
-		
-		
-		
 		yield return null;
 		// The coin is moved by FineTween over 0.8 s, then deactivated once the tween time has
 		// passed.
