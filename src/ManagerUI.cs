@@ -92,7 +92,7 @@ public class ManagerUI : MonoBehaviour {
         fillEnergyBar.fillAmount = HowMuch;
     }
 
-    System.Collections.IEnumerator ShowTimeOutMsg() {
+    IEnumerator ShowTimeOutMsg() {
         EnergyBarMsg.gameObject.SetActive(true);
         yield return new WaitForSeconds(2);
         EnergyBarMsg.gameObject.SetActive(false);
@@ -228,11 +228,6 @@ public class ManagerUI : MonoBehaviour {
         });
 
         btnGameMode.onClick.AddListener(() => {
-            // This loop does the same as disableAllParentShakeyObjects on the next line.
-            foreach (Transform child in parentShakey) {
-                child.gameObject.SetActive(false);
-            }
-
             disableAllParentShakeyObjects();
             // Mode switch unloads the scene of the current mode ID, then moves to the next ID and
             // loads that scene, so the ID has to change between the two calls.
@@ -417,9 +412,9 @@ public class ManagerUI : MonoBehaviour {
             StartCoroutine(ShowTimeOutMsg());
 
             ManagerUIScore.instance.sendScoreToCloud(ManagerUIScore.currentScore);
-            // Per the existing note, this refresh stays after sendScoreToCloud and before the
-            // game-over panel is built, since the panel reads the scores it refreshes.
-            ManagerUIScore.instance.RefreshAllUIScore();  // this line dont move
+            // This refresh stays after sendScoreToCloud and before the game-over panel is built,
+            // since the panel reads the scores it refreshes.
+            ManagerUIScore.instance.RefreshAllUIScore();
 
             ManagerSound.instance.SnapshotGameOver(2.5f);
             DataPreferance.addToNumOfTimesGamePlayed(1);
@@ -483,12 +478,12 @@ public class ManagerUI : MonoBehaviour {
     /// yet.
     /// </summary>
     int biggestScore() {
-        int bg = DataPreferance.getBestScore(DataPreferance.getGameModeID());
-        if (bg < ManagerUIScore.currentScore) {
-            bg = ManagerUIScore.currentScore;
+        int best = DataPreferance.getBestScore(DataPreferance.getGameModeID());
+        if (best < ManagerUIScore.currentScore) {
+            best = ManagerUIScore.currentScore;
         }
 
-        return bg;
+        return best;
     }
 
     IEnumerator animateWinText() {
@@ -534,14 +529,11 @@ public class ManagerUI : MonoBehaviour {
         float progress = 0.0f;
         // The fill eases from 0 toward finalPercent, which can exceed 1 on a win; the Image clamps
         // fillAmount, so a big win just shows a full bar.
-        float endValue = finalPercent;
-
         while (progress < 1.0f) {
             // At howfast 0.5 the loop runs for about 2 seconds of scaled time; if Time.timeScale
             // is 0 here, deltaTime is 0 and the loop never ends.
             progress += Time.deltaTime * howfast;
-            float suggestedScore = Util_Easing.EaseInOutSine(0, endValue, progress);
-            imgFill.fillAmount = suggestedScore;
+            imgFill.fillAmount = Util_Easing.EaseInOutSine(0, finalPercent, progress);
             yield return null;
         }
 
@@ -738,12 +730,12 @@ public class ManagerUI : MonoBehaviour {
     IEnumerator animateReviveDialogAndClose(float velocity, float totalTime) {
         Image imgFill = btnRevive.transform.Find("img_fill").GetComponent<Image>();
 
-        float startValue = 1;
+        float fillValue = 1;
         float endValue = 0;
 
-        while (startValue > 0.01f) {
-            startValue = Mathf.SmoothDamp(startValue, endValue, ref velocity, totalTime);
-            imgFill.fillAmount = startValue;
+        while (fillValue > 0.01f) {
+            fillValue = Mathf.SmoothDamp(fillValue, endValue, ref velocity, totalTime);
+            imgFill.fillAmount = fillValue;
             yield return null;
         }
 
