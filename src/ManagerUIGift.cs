@@ -252,14 +252,13 @@ public class ManagerUIGift : MonoBehaviour {
         for (int a = 0; a < 20; a++)
         {
             Vector3 random_pos = new Vector3(UnityEngine.Random.Range(-1.8f, 1.8f), UnityEngine.Random.Range(-1.8f, 1.8f), 25);
-            Vector3 secondRandomPost = new Vector3(0, 0, 0);
-            GameObject giftCoin = ObjectPooler.instance.GetPooledObjectModified("tag_coin_tween", secondRandomPost, new Vector3(0, 0, 0));
+            GameObject giftCoin = ObjectPooler.instance.GetPooledObjectModified("tag_coin_tween", Vector3.zero, Vector3.zero);
             giftCoin.name = "GiftCoin_" + a;
             giftCoin.layer = LayerMask.NameToLayer("UI");
             giftCoin.GetComponent<FineTween>().doMove(Vector3.zero, random_pos, 0.5f, 0f, Util_Easing.Ease.EaseInOutSine);
             giftCoin.GetComponents<FineTween>()[1].doMove(random_pos, random_pos + Vector3.up * 0.3f, 0.5f, UnityEngine.Random.Range(0.1f,0.8f), Util_Easing.Ease.EaseInOutSine,true);
             giftCoin.SetActive(true);
-            GiftCoinList.Add(giftCoin.gameObject);
+            GiftCoinList.Add(giftCoin);
         }
     }
 
@@ -321,13 +320,12 @@ public class ManagerUIGift : MonoBehaviour {
         for (int a = 0; a < howManyCoin; a++)
         {
             Vector3 random_pos = new Vector3(UnityEngine.Random.Range(-1.8f, 1.8f), UnityEngine.Random.Range(-1.8f, 1.8f), 25);
-            Vector3 secondRandomPost = new Vector3(0, 0, 0);
-            GameObject giftCoin = ObjectPooler.instance.GetPooledObjectModified("tag_coin_tween", secondRandomPost, new Vector3(0, 0, 0));
+            GameObject giftCoin = ObjectPooler.instance.GetPooledObjectModified("tag_coin_tween", Vector3.zero, Vector3.zero);
             giftCoin.name = "GiftCoin_" + a;
             giftCoin.layer = LayerMask.NameToLayer("UI");
             giftCoin.GetComponent<FineTween>().doMove(Vector3.zero, random_pos, 0.5f, 0f, Util_Easing.Ease.EaseInOutSine);
             giftCoin.SetActive(true);
-            GiftCoinList.Add(giftCoin.gameObject);
+            GiftCoinList.Add(giftCoin);
         }
         yield return new WaitForSeconds(animTime);
         for (int a = 0; a < GiftCoinList.Count; a++)
@@ -371,12 +369,11 @@ public class ManagerUIGift : MonoBehaviour {
         return (remainingTimeCalculator(getTime_nextHourlyGift()).TotalSeconds < 0);
     }
     //Common
-    public System.TimeSpan remainingTimeCalculator(string savedTimeInString){
+    public TimeSpan remainingTimeCalculator(string savedTimeInString){
         // Times are stored as DateTime.ToBinary strings; a negative result means the saved moment
         // has passed.
         DateTime dynamicTime = DateTime.FromBinary(Convert.ToInt64(savedTimeInString));
-        TimeSpan diff = dynamicTime.Subtract(DateTime.Now);
-        return diff;
+        return dynamicTime.Subtract(DateTime.Now);
     }
 
     Coroutine homeGiftTimeCorotine;

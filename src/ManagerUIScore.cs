@@ -35,7 +35,7 @@ public class ManagerUIScore : MonoBehaviour {
     public bool isNormalBehave(){
         // Share of the expected successes reached, e.g. 3 of 5 gives 0.6, which counts as normal
         // play.
-        float rate = (float)currentSuccess / (float)estimateSuccess;
+        float rate = (float)currentSuccess / estimateSuccess;
         if (rate < 0.75f)
             return true;
         // Between 75% and 99% play still counts as normal after five failures in a row.
@@ -54,7 +54,7 @@ public class ManagerUIScore : MonoBehaviour {
     void Start () {
         // The counter icon's world position is cached once at start; coin flights aim here, so
         // they miss if the icon later moves.
-        totalCoinImgPositionByScreen = imgTotalCoin.GetComponent<RectTransform>().transform.position; 
+        totalCoinImgPositionByScreen = imgTotalCoin.transform.position; 
         textCurrentScore = normalCurrentScore.transform.Find("text_current_score").GetComponent<Text>();
         textGameOverCurrentScore = GOverCurrentScore.transform.Find("text_over_current_score").GetComponent<Text>();
         textBestScore = normalBestScore.transform.Find("text_best_score").GetComponent<Text>();
@@ -92,7 +92,7 @@ public class ManagerUIScore : MonoBehaviour {
             // Interactive scoring ignores the passed amount and eases the score from 1 toward the
             // best score by progress rate. E.g. best 100 at rate 0.5 gives about 50, so at score
             // 40 the step is 10, plus 1 or 2 more.
-            float rate = (float)currentSuccess / (float)estimateSuccess;
+            float rate = (float)currentSuccess / estimateSuccess;
             int bestMark = DataPreferance.getBestScore(DataPreferance.getGameModeID());
             int toMark = (int)Util_Easing.EaseInOutSine(1, bestMark, rate);
             addToScore = toMark - currentScore;
