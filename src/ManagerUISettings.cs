@@ -27,8 +27,6 @@ public class ManagerUISettings : MonoBehaviour {
 
 	int viewSwitcher = 0;
 
-	private static UnityEngine.Events.UnityAction ue;
-
 	// Use this for initialization
 	void Start () {
 		panelScrollRect.GetComponent<ScrollRect>().enabled = false;
@@ -114,21 +112,21 @@ public class ManagerUISettings : MonoBehaviour {
 		btnHiddenDebug.onClick.AddListener (() => {
 			viewSwitcher++;
 			Scene currScene = SceneManager.GetSceneByName("GameUI");
-			List<GameObject> scenes = new List<GameObject>();
-			currScene.GetRootGameObjects(scenes);
-			for (int i=0; i<scenes.Count; i++) {
-				if (scenes[i].name == "FPSChecker" || scenes[i].name == "PerfChecker") {
+			List<GameObject> rootObjects = new List<GameObject>();
+			currScene.GetRootGameObjects(rootObjects);
+			for (int i=0; i<rootObjects.Count; i++) {
+				if (rootObjects[i].name == "FPSChecker" || rootObjects[i].name == "PerfChecker") {
 					if (viewSwitcher % 2 == 1) {
-						scenes[i].SetActive(true);
+						rootObjects[i].SetActive(true);
 					} else {
-						scenes[i].SetActive(false);
+						rootObjects[i].SetActive(false);
 					}
 				}
-				if (scenes[i].name == "AdsChecker") {
+				if (rootObjects[i].name == "AdsChecker") {
 					if (viewSwitcher % 2 == 1) {
-						scenes[i].SetActive(false);
+						rootObjects[i].SetActive(false);
 					} else {
-						scenes[i].SetActive(true);
+						rootObjects[i].SetActive(true);
 					}
 				}
 			}
