@@ -62,7 +62,7 @@ public class SpawnObjectL2 : MonoBehaviour {
 
     IEnumerator generateRings() {
 
-        nextObstaclePosition = Vector3.zero + Vector3.forward * 30f;
+        nextObstaclePosition = Vector3.forward * 30f;
         obstacleQueue = new Queue<Transform> (numberOfObstacle);
 
         for (int i = 0; i < numberOfObstacle; i++) {
@@ -97,11 +97,11 @@ public class SpawnObjectL2 : MonoBehaviour {
 
         // Range gives -40 to -31; values under -35 are flipped positive, so the tilt is -35 to -31
         // or 36 to 40 degrees.
-        int sign = Random.Range (-40, -30);
-        if (sign < -35) {
-            sign = -sign;
+        int tiltAngle = Random.Range (-40, -30);
+        if (tiltAngle < -35) {
+            tiltAngle = -tiltAngle;
         }
-        obs.GetComponent<FineTween> ().doRotation (new Vector3 (0, 0, sign), 0.2f, 1f, Util_Easing.Ease.Linear, false, false, Util_Easing.Ease.Linear);
+        obs.GetComponent<FineTween> ().doRotation (new Vector3 (0, 0, tiltAngle), 0.2f, 1f, Util_Easing.Ease.Linear, false, false, Util_Easing.Ease.Linear);
 
         int randomPick = Random.Range (0, 3);
         Renderer meshRenderer = obs.transform.Find("mesh").gameObject.GetComponent<Renderer> ();
@@ -126,7 +126,7 @@ public class SpawnObjectL2 : MonoBehaviour {
     IEnumerator generateGround() {
 
         string[] groundTagArray = new string[1] { "tag_ground_L1" };
-        Vector3 startPosition = Vector3.zero + Vector3.forward * -2f;
+        Vector3 startPosition = Vector3.forward * -2f;
 
         Debug.Log ("elmevo90-------: "+startPosition);
 
@@ -180,7 +180,7 @@ public class SpawnObjectL2 : MonoBehaviour {
     IEnumerator generateCoin() {
 
         string[] TagArray = new string[1] { "tag_coin" };
-        Vector3 startPosition = Vector3.zero + Vector3.forward * 20f;
+        Vector3 startPosition = Vector3.forward * 20f;
 
 
 

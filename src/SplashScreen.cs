@@ -52,13 +52,13 @@ public class SplashScreen : MonoBehaviour {
             }
         }
 
-        StartCoroutine (LoadNewScene1 ());
+        StartCoroutine (LoadGameUIScene ());
     }
 
 
 
 
-    IEnumerator LoadNewScene1() {
+    IEnumerator LoadGameUIScene() {
         AsyncOperation uiScene = SceneManager.LoadSceneAsync("GameUI");
 
         // The loop waits only while progress equals 0.9, so it usually ends at once and the load
@@ -68,7 +68,7 @@ public class SplashScreen : MonoBehaviour {
         }
     }
 
-    IEnumerator LoadNewScene2() {
+    IEnumerator LoadGameUISceneAfterSplash() {
 
         AsyncOperation uiScene = SceneManager.LoadSceneAsync("GameUI");
         // Activation is held back until the counter reaches 100, and then for 0.3 s more, so the
