@@ -171,7 +171,7 @@ public class AdsAdMob : MonoBehaviour
     public bool isBannerReady()
     {
         // True as soon as a banner object exists, even before its load finishes.
-        return (bannerView != null) ? true : false;
+        return bannerView != null;
     }
 
     public void ShowBanner()

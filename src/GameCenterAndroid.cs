@@ -97,6 +97,6 @@ public class GameCenterAndroid : MonoBehaviour
     private bool hasLoggedSuccessEarlier()
     {
         // GetInt returns 0 for a missing key, so a fresh install reads as never signed in.
-        return (PlayerPrefs.GetInt("gpgs_success") == 1) ? true : false;
+        return PlayerPrefs.GetInt("gpgs_success") == 1;
     }
 }

@@ -231,7 +231,7 @@ void GenerateButton ()
 	for (int idx = 0; idx < allCharacters.Count; idx++) {
 
 		//Instantiate the button
-		GameObject theBtn = Instantiate(knifeSelectionButton) as GameObject;
+		GameObject theBtn = Instantiate(knifeSelectionButton);
 
 		// The name is the lookup key used by UnselectAllCharacters.
 		theBtn.name = "BtnCharacter_"+idx;

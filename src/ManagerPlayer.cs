@@ -170,7 +170,7 @@ public class ManagerPlayer : MonoBehaviour {
 				// Mode 4 uses the doubled swipe directly: X points against normalizeMager and Y
 				// always pushes up.
 				Vector2 calcVector = (fCalc * 2);
-				finalPlayerForce = new Vector2(normalizeMager * (-Mathf.Abs(calcVector.x)), Mathf.Abs(calcVector.y/1));
+				finalPlayerForce = new Vector2(normalizeMager * (-Mathf.Abs(calcVector.x)), Mathf.Abs(calcVector.y));
 			}else{
 				//Player gravity
 				playerBody2D.gravityScale = 5;

@@ -40,7 +40,7 @@ public class ObjectPooler : MonoBehaviour {
     pooledObjects = new List<GameObject>();
     foreach (ObjectPoolItem item in itemsToPool) {
       for (int i = 0; i < item.amountToPool; i++) {
-        GameObject gameObj = Instantiate(item.objectToPool) as GameObject;
+        GameObject gameObj = Instantiate(item.objectToPool);
         gameObj.SetActive(false);
         pooledObjects.Add(gameObj);
       }
@@ -72,7 +72,7 @@ public class ObjectPooler : MonoBehaviour {
       if (item.objectToPool.tag == tag) {
         // The new object is returned inactive; GetPooledObjectModified activates it, callers of
         // the simple variant must do so.
-        GameObject gameObj = Instantiate(item.objectToPool) as GameObject;
+        GameObject gameObj = Instantiate(item.objectToPool);
         gameObj.SetActive(false);
         pooledObjects.Add(gameObj);
         return gameObj;

@@ -6,10 +6,7 @@ public class PerlinShakeAny : MonoBehaviour {
     StartCoroutine(Shake(duration, speed, magnitude));
   }
   //==
-  private IEnumerator Shake(float _duration, float _speed, float _magnitude) {
-    float duration  = _duration;
-    float speed     = _speed;
-    float magnitude = _magnitude;
+  private IEnumerator Shake(float duration, float speed, float magnitude) {
     float elapsed = 0.0f; //-start from zero
     // Captured once, so the object must not be moved by other code during the shake or that
     // movement is overwritten.

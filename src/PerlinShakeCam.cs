@@ -17,11 +17,7 @@ public class PerlinShakeCam : MonoBehaviour  {
   }
 
   //==
-  IEnumerator Shake(float _duration, float _speed, float _magnitude) {
-    float duration  = _duration;
-    float speed     = _speed;
-    float magnitude = _magnitude;
-
+  IEnumerator Shake(float duration, float speed, float magnitude) {
     float elapsed = 0.0f; //-start from zero
 
     // Reset goes back to this position, so overlapping shakes can leave the camera offset.

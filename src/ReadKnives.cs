@@ -15,7 +15,7 @@ public class ReadKnives {
       ItemCharacter anItem = new ItemCharacter();      
       // Each record holds lines "name:value" in order: price, weight, rotation speed; a missing
       // colon or non-integer throws.
-      string[] attr = genData[i].ToString().Trim().Split(new string[] { "\n" }, StringSplitOptions.None);
+      string[] attr = genData[i].Trim().Split(new string[] { "\n" }, StringSplitOptions.None);
       if(attr.Length > 0){
         anItem.price = int.Parse(attr[0].Split(new string[] { ":" }, StringSplitOptions.None)[1]);
       }
@@ -29,12 +29,10 @@ public class ReadKnives {
 
   //==loadAllChallengesWord()
   public string[] LoadAllChallengesWord() {
-    string[] dataOW = null;
     TextAsset t1 = Resources.Load<TextAsset>("data_challenges_word");
     string strData = t1.text;    
     // One challenge word per line; Trim drops a trailing newline so no empty last entry, but "\r"
     // from CRLF files stays in words.
-    dataOW = strData.Trim().Split(new string[] { "\n" }, StringSplitOptions.None);
-    return dataOW;
+    return strData.Trim().Split(new string[] { "\n" }, StringSplitOptions.None);
   }
 }

@@ -98,7 +98,7 @@ public class SpawnObject : MonoBehaviour {
                 shouldSpwanFruit = false;
                 // Random.Range with int arguments excludes the maximum, so x is -1 or 0 and y is
                 // 3, 4 or 5.
-                Vector3 posFruit = new Vector3 ((float) Random.Range (-1, 1), (float) Random.Range (3, 6), 0);
+                Vector3 posFruit = new Vector3 (Random.Range (-1, 1), Random.Range (3, 6), 0);
                 ObjectPooler.instance.GetPooledObjectModified (fruitTagArray [Random.Range (0, fruitTagArray.Length)], posFruit, new Vector3 (0, 0, 0));
             }
             yield return new WaitForSeconds (3f);
@@ -143,7 +143,7 @@ public class SpawnObject : MonoBehaviour {
         stampNum++;
         // Each stamp goes three or four units further along x. The integer Random.Range(0, 1)
         // always returns 0, so y stays 0.
-        nextStampsPosition = new Vector3 (nextStampsPosition.x + Random.Range (3, 5), (float) Random.Range (0, 1), 0);
+        nextStampsPosition = new Vector3 (nextStampsPosition.x + Random.Range (3, 5), Random.Range (0, 1), 0);
     }
 
     /// <summary>
@@ -257,7 +257,7 @@ public class SpawnObject : MonoBehaviour {
 
             int numOfCoin = 5;
             for (int i = 0; i < numOfCoin; i++) {
-                var dd = ObjectPooler.instance.GetPooledObjectModified("tag_coin", nextCoinPosition, new Vector3(0, 0, 0));
+                ObjectPooler.instance.GetPooledObjectModified("tag_coin", nextCoinPosition, new Vector3(0, 0, 0));
                 nextCoinPosition += new Vector3 (0, 0, gap);
                 yield return new WaitForSeconds (0.05f);
             }
@@ -351,7 +351,7 @@ public class SpawnObject : MonoBehaviour {
             // pooled default pose.
             ObjectPooler.instance.GetPooledObjectModified(carTag, nextObstaclePosition + new Vector3 (0, 0.5f, 0), new Vector3 (0, 180, 0));
         } else {
-            ObjectPooler.instance.GetPooledObjectModified(carTag, nextObstaclePosition + new Vector3 (0, 0, 0), new Vector3 (0, 0, 0));
+            ObjectPooler.instance.GetPooledObjectModified(carTag, nextObstaclePosition, new Vector3 (0, 0, 0));
         }
     }
 
